@@ -34,25 +34,22 @@ public class MenuController : MonoBehaviour
 		detailsSaved = string.Empty;
 		int num;
 		// Only slot 0 is checked; its presence is taken to mean all five score slots already
-		// exist.
-		if (PlayerPrefs.HasKey("score0"))
+		// exist. On the first launch, five zero scores are written, then read like any others.
+		if (!PlayerPrefs.HasKey("score0"))
 		{
 			for (num = 0; num < 5; num++)
 			{
-				scoresArray[num] = PlayerPrefs.GetInt(RuntimeServices.op_Addition("score", num));
-				// A missing or empty stored name falls back to "Player", and the nickname below to
-				// "Nickname".
-				pnamesArray[num] = ((!(PlayerPrefs.GetString(RuntimeServices.op_Addition("pname", num)) == string.Empty)) ? PlayerPrefs.GetString(RuntimeServices.op_Addition("pname", num)) : "Player");
-				unamesArray[num] = ((!(PlayerPrefs.GetString(RuntimeServices.op_Addition("uname", num)) == string.Empty)) ? PlayerPrefs.GetString(RuntimeServices.op_Addition("uname", num)) : "Nickname");
+				PlayerPrefs.SetInt(RuntimeServices.op_Addition("score", num), 0);
+				PlayerPrefs.SetString(RuntimeServices.op_Addition("pname", num), "Player");
 			}
-			return;
 		}
-		// On the first launch, five zero scores are written so that later launches take the branch
-		// above.
 		for (num = 0; num < 5; num++)
 		{
-			PlayerPrefs.SetInt(RuntimeServices.op_Addition("score", num), 0);
-			PlayerPrefs.SetString(RuntimeServices.op_Addition("name", num), "Player");
+			scoresArray[num] = PlayerPrefs.GetInt(RuntimeServices.op_Addition("score", num));
+			// A missing or empty stored name falls back to "Player", and the nickname below to
+			// "Nickname".
+			pnamesArray[num] = ((!(PlayerPrefs.GetString(RuntimeServices.op_Addition("pname", num)) == string.Empty)) ? PlayerPrefs.GetString(RuntimeServices.op_Addition("pname", num)) : "Player");
+			unamesArray[num] = ((!(PlayerPrefs.GetString(RuntimeServices.op_Addition("uname", num)) == string.Empty)) ? PlayerPrefs.GetString(RuntimeServices.op_Addition("uname", num)) : "Nickname");
 		}
 	}
 
@@ -72,7 +69,8 @@ public class MenuController : MonoBehaviour
 		GUI.Label(new Rect(num - 40.0f, num2 - 130.0f, 200f, 40f), "BUBBLE SHOOTER");
 		if (GUI.Button(new Rect(num - 40.0f, num2 - 80.0f, 130f, 50f), "Play Game!"))
 		{
-			// This loads the scene at build index 1.
+			// A new game begins at score 0; this loads the scene at build index 1.
+			BubblesGenerator.score = 0;
 			Application.LoadLevel(1);
 		}
 		GUI.Label(new Rect(num + 150.0f, num2 - 130.0f, 200f, 40f), "SUBMIT YOUR DETAILS");
