@@ -84,6 +84,10 @@ public class BubbleController : MonoBehaviour
     public virtual void GameOver ()
     {
         BubblesGenerator BubGen = gameObject.GetComponent<BubblesGenerator>();
+        // Every bubble over the line calls this in the same frame; only the first saves the score.
+        if (Application.isLoadingLevel) {
+            return;
+        }
         // saveScore is static, so it reads the static score and names rather than any component
         // instance.
         BubblesGenerator.saveScore();
