@@ -38,9 +38,14 @@ public class BubbleController : MonoBehaviour
             // OverlapSphere includes this bubble's own collider, so the count covers the fired
             // bubble plus its neighbours within 0.5 units.
             var matches = new List<Collider>();
+            // Both bubbles of a contact run this; one already grey was scored by the other's run.
+            var unscored = 0;
             for (var i = 0; i < colliders.Length; i++) {
                 if (colliders[i].gameObject.tag == gameObject.tag) {
                     matches.Add(colliders[i]);
+                    if (colliders[i].renderer.material.color != Color.grey) {
+                        unscored++;
+                    }
                 }
             }
             // More than two means at least three same-colour colliders, this bubble included.
@@ -52,10 +57,9 @@ public class BubbleController : MonoBehaviour
                     // calling Destroy on this object once per match is repeated harmlessly.
                     Destroy(gameObject, 1);
                     Destroy(f.gameObject, 1);
-
-                    // Score
-                    BubblesGenerator.score++;
                 }
+                // Score
+                BubblesGenerator.score += unscored;
             }
 
         // Stick the Bubbles to the Bubbles Swarm if it is not of the same color

@@ -18,6 +18,11 @@ namespace UnityEngine
             this.a = a;
         }
 
+        public static bool operator ==(Color x, Color y) => x.Equals(y);
+        public static bool operator !=(Color x, Color y) => !x.Equals(y);
+        public override bool Equals(object other) => other is Color c && (r, g, b, a) == (c.r, c.g, c.b, c.a);
+        public override int GetHashCode() => (r, g, b, a).GetHashCode();
+
         public static Color grey => new Color(0.5f, 0.5f, 0.5f);
         public static Color black => new Color(0, 0, 0);
         public static Color red => new Color(1, 0, 0);

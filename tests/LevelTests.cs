@@ -91,7 +91,7 @@ public class LevelTests
     {
         var three = FireAtPair(true);
         Assert.All(three, b => Assert.Equal(Color.grey, b.GetComponent<Renderer>().material.color));
-        Assert.True(BubblesGenerator.score >= 3);
+        Assert.Equal(3, BubblesGenerator.score);
         Play.Frames(50);
         Assert.Empty(Play.Bubbles);
     }
