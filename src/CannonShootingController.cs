@@ -82,7 +82,8 @@ public class CannonShootingController : MonoBehaviour
                 // Pressing space picks a colour and shows a preview; releasing fires it, so the
                 // colour is fixed while the key is held.
                 displayNextBubble();
-            } else if (Input.GetKeyUp("space")) {
+            }
+            if (Input.GetKeyUp("space")) {
                 shootBubble();
             }
         } else if (Application.loadedLevel == 2) {
@@ -90,7 +91,8 @@ public class CannonShootingController : MonoBehaviour
             if (Input.GetKeyDown("space")) {
                 generateRandomPrefab_L2();
                 displayNextBubble();
-            } else if (Input.GetKeyUp("space")) {
+            }
+            if (Input.GetKeyUp("space")) {
                 shootBubble();
             }
         } else if (Application.loadedLevel == 3) {
@@ -98,7 +100,8 @@ public class CannonShootingController : MonoBehaviour
             if (Input.GetKeyDown("space")) {
                 generateRandomPrefab_L3();
                 displayNextBubble();
-            } else if (Input.GetKeyUp("space")) {
+            }
+            if (Input.GetKeyUp("space")) {
                 shootBubble();
             }
         }
@@ -118,8 +121,11 @@ public class CannonShootingController : MonoBehaviour
 
     public virtual void shootBubble ()
     {
-        // This assumes a preview exists; releasing space without an earlier press in this scene
-        // leaves tempPrefab2 unset.
+        // Releasing space without an earlier press in this scene leaves no preview and no colour
+        // to fire.
+        if (tempPrefab2 == null) {
+            return;
+        }
         Destroy(tempPrefab2.gameObject);
         tempPrefab = (Rigidbody) Instantiate(randPrefab, new Vector3(transform.position.x, transform.position.y, 5), transform.rotation);
         // The force is relative to the cannon's rotation, so the shot travels along the barrel
