@@ -32,24 +32,24 @@ public class MenuController : MonoBehaviour
 		tfName = string.Empty;
 		tfUsername = string.Empty;
 		detailsSaved = string.Empty;
-		int num;
+		int i;
 		// Only slot 0 is checked; its presence is taken to mean all five score slots already
 		// exist. On the first launch, five zero scores are written, then read like any others.
 		if (!PlayerPrefs.HasKey("score0"))
 		{
-			for (num = 0; num < 5; num++)
+			for (i = 0; i < 5; i++)
 			{
-				PlayerPrefs.SetInt(RuntimeServices.op_Addition("score", num), 0);
-				PlayerPrefs.SetString(RuntimeServices.op_Addition("pname", num), "Player");
+				PlayerPrefs.SetInt(RuntimeServices.op_Addition("score", i), 0);
+				PlayerPrefs.SetString(RuntimeServices.op_Addition("pname", i), "Player");
 			}
 		}
-		for (num = 0; num < 5; num++)
+		for (i = 0; i < 5; i++)
 		{
-			scoresArray[num] = PlayerPrefs.GetInt(RuntimeServices.op_Addition("score", num));
+			scoresArray[i] = PlayerPrefs.GetInt(RuntimeServices.op_Addition("score", i));
 			// A missing or empty stored name falls back to "Player", and the nickname below to
 			// "Nickname".
-			pnamesArray[num] = ((!(PlayerPrefs.GetString(RuntimeServices.op_Addition("pname", num)) == string.Empty)) ? PlayerPrefs.GetString(RuntimeServices.op_Addition("pname", num)) : "Player");
-			unamesArray[num] = ((!(PlayerPrefs.GetString(RuntimeServices.op_Addition("uname", num)) == string.Empty)) ? PlayerPrefs.GetString(RuntimeServices.op_Addition("uname", num)) : "Nickname");
+			pnamesArray[i] = ((!(PlayerPrefs.GetString(RuntimeServices.op_Addition("pname", i)) == string.Empty)) ? PlayerPrefs.GetString(RuntimeServices.op_Addition("pname", i)) : "Player");
+			unamesArray[i] = ((!(PlayerPrefs.GetString(RuntimeServices.op_Addition("uname", i)) == string.Empty)) ? PlayerPrefs.GetString(RuntimeServices.op_Addition("uname", i)) : "Nickname");
 		}
 	}
 
@@ -64,34 +64,34 @@ public class MenuController : MonoBehaviour
 		GUI.skin = theme;
 		// The layout is anchored to the screen position of the world origin, so it follows the
 		// camera and resolution.
-		float num = Camera.main.WorldToScreenPoint(new Vector3(0, 0, 0)).x;
-		float num2 = Camera.main.WorldToScreenPoint(new Vector3(0, 0, 0)).y;
-		GUI.Label(new Rect(num - 40.0f, num2 - 130.0f, 200f, 40f), "BUBBLE SHOOTER");
-		if (GUI.Button(new Rect(num - 40.0f, num2 - 80.0f, 130f, 50f), "Play Game!"))
+		float originX = Camera.main.WorldToScreenPoint(new Vector3(0, 0, 0)).x;
+		float originY = Camera.main.WorldToScreenPoint(new Vector3(0, 0, 0)).y;
+		GUI.Label(new Rect(originX - 40.0f, originY - 130.0f, 200f, 40f), "BUBBLE SHOOTER");
+		if (GUI.Button(new Rect(originX - 40.0f, originY - 80.0f, 130f, 50f), "Play Game!"))
 		{
 			// A new game begins at score 0; this loads the scene at build index 1.
 			BubblesGenerator.score = 0;
 			Application.LoadLevel(1);
 		}
-		GUI.Label(new Rect(num + 150.0f, num2 - 130.0f, 200f, 40f), "SUBMIT YOUR DETAILS");
-		GUI.Label(new Rect(num + 150.0f, num2 - 80.0f, 100f, 40f), "Name");
-		GUI.Label(new Rect(num + 150.0f, num2 - 50.0f, 100f, 40f), "Nickname");
-		tfName = GUI.TextField(new Rect(num + 230.0f, num2 - 80.0f, 100f, 20f), tfName);
-		tfUsername = GUI.TextField(new Rect(num + 230.0f, num2 - 50.0f, 100f, 20f), tfUsername);
-		if (GUI.Button(new Rect(num + 150.0f, num2 - 0f, 80f, 35f), "Submit"))
+		GUI.Label(new Rect(originX + 150.0f, originY - 130.0f, 200f, 40f), "SUBMIT YOUR DETAILS");
+		GUI.Label(new Rect(originX + 150.0f, originY - 80.0f, 100f, 40f), "Name");
+		GUI.Label(new Rect(originX + 150.0f, originY - 50.0f, 100f, 40f), "Nickname");
+		tfName = GUI.TextField(new Rect(originX + 230.0f, originY - 80.0f, 100f, 20f), tfName);
+		tfUsername = GUI.TextField(new Rect(originX + 230.0f, originY - 50.0f, 100f, 20f), tfUsername);
+		if (GUI.Button(new Rect(originX + 150.0f, originY - 0f, 80f, 35f), "Submit"))
 		{
 			PlayerPrefs.SetString("pname", tfName);
 			PlayerPrefs.SetString("uname", tfUsername);
 			detailsSaved = "Saved!";
 		}
-		GUI.Label(new Rect(num + 240.0f, num2 + 5.0f, 100f, 40f), detailsSaved);
-		GUI.Label(new Rect(num - 300.0f, num2 - 130.0f, 100f, 40f), "HIGHSCORES");
-		for (int num3 = 0; num3 < 5; num3++)
+		GUI.Label(new Rect(originX + 240.0f, originY + 5.0f, 100f, 40f), detailsSaved);
+		GUI.Label(new Rect(originX - 300.0f, originY - 130.0f, 100f, 40f), "HIGHSCORES");
+		for (int i = 0; i < 5; i++)
 		{
-			GUI.Label(new Rect(num - 300.0f, num2 - 100.0f, 200f, 40f), (num3 + 1) + ". " + unamesArray[num3] + " (" + pnamesArray[num3] + ") " + " - " + scoresArray[num3]);
+			GUI.Label(new Rect(originX - 300.0f, originY - 100.0f, 200f, 40f), (i + 1) + ". " + unamesArray[i] + " (" + pnamesArray[i] + ") " + " - " + scoresArray[i]);
 			// Each row sits 30 pixels lower. For example, the third row is drawn at the origin y
-			// minus 40. num2 is local, so it resets on every call.
-			num2 += 30f;
+			// minus 40. originY is local, so it resets on every call.
+			originY += 30f;
 		}
 	}
 
