@@ -1,12 +1,11 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
 [Serializable]
 public class MenuController : MonoBehaviour
 {
-	public UnityEngine.GUISkin theme;
+	public GUISkin theme;
 
 	public UnityScript.Lang.Array scoresArray;
 
@@ -39,17 +38,17 @@ public class MenuController : MonoBehaviour
 		{
 			for (i = 0; i < 5; i++)
 			{
-				PlayerPrefs.SetInt(RuntimeServices.op_Addition("score", i), 0);
-				PlayerPrefs.SetString(RuntimeServices.op_Addition("pname", i), "Player");
+				PlayerPrefs.SetInt("score" + i, 0);
+				PlayerPrefs.SetString("pname" + i, "Player");
 			}
 		}
 		for (i = 0; i < 5; i++)
 		{
-			scoresArray[i] = PlayerPrefs.GetInt(RuntimeServices.op_Addition("score", i));
+			scoresArray[i] = PlayerPrefs.GetInt("score" + i);
 			// A missing or empty stored name falls back to "Player", and the nickname below to
 			// "Nickname".
-			pnamesArray[i] = ((!(PlayerPrefs.GetString(RuntimeServices.op_Addition("pname", i)) == string.Empty)) ? PlayerPrefs.GetString(RuntimeServices.op_Addition("pname", i)) : "Player");
-			unamesArray[i] = ((!(PlayerPrefs.GetString(RuntimeServices.op_Addition("uname", i)) == string.Empty)) ? PlayerPrefs.GetString(RuntimeServices.op_Addition("uname", i)) : "Nickname");
+			pnamesArray[i] = (PlayerPrefs.GetString("pname" + i) != string.Empty) ? PlayerPrefs.GetString("pname" + i) : "Player";
+			unamesArray[i] = (PlayerPrefs.GetString("uname" + i) != string.Empty) ? PlayerPrefs.GetString("uname" + i) : "Nickname";
 		}
 	}
 
@@ -78,7 +77,7 @@ public class MenuController : MonoBehaviour
 		GUI.Label(new Rect(originX + 150.0f, originY - 50.0f, 100f, 40f), "Nickname");
 		tfName = GUI.TextField(new Rect(originX + 230.0f, originY - 80.0f, 100f, 20f), tfName);
 		tfUsername = GUI.TextField(new Rect(originX + 230.0f, originY - 50.0f, 100f, 20f), tfUsername);
-		if (GUI.Button(new Rect(originX + 150.0f, originY - 0f, 80f, 35f), "Submit"))
+		if (GUI.Button(new Rect(originX + 150.0f, originY, 80f, 35f), "Submit"))
 		{
 			PlayerPrefs.SetString("pname", tfName);
 			PlayerPrefs.SetString("uname", tfUsername);

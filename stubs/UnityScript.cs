@@ -1,13 +1,5 @@
-// A plain stand-in for the two parts of UnityScript's runtime that MenuController calls, not the real thing.
+// A plain stand-in for the part of UnityScript's runtime that MenuController calls, not the real thing.
 using System.Collections.Generic;
-
-namespace Boo.Lang.Runtime
-{
-    public static class RuntimeServices
-    {
-        public static string op_Addition(string lhs, object rhs) => lhs + rhs;
-    }
-}
 
 namespace UnityScript.Lang
 {
