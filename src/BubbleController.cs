@@ -87,7 +87,6 @@ public class BubbleController : MonoBehaviour
 
     public virtual void GameOver ()
     {
-        BubblesGenerator BubGen = gameObject.GetComponent<BubblesGenerator>();
         // Every bubble over the line calls this in the same frame; only the first saves the score.
         if (Application.isLoadingLevel) {
             return;
