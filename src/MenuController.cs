@@ -93,8 +93,4 @@ public class MenuController : MonoBehaviour
 			originY += 30f;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }
